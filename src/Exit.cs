@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Exit : MonoBehaviour {
+    /// <summary>
+    /// Has no effect in the editor; only a built player quits.
+    /// </summary>
+    public void Click() {
+        Application.Quit();
+    }
+}
