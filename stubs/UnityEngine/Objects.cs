@@ -44,8 +44,8 @@ namespace UnityEngine {
             T component = new T();
             component.gameObject = this;
             components.Add(component);
-            if (activeInHierarchy && component is MonoBehaviour) {
-                (component as MonoBehaviour).Send("OnEnable");
+            if (activeInHierarchy) {
+                (component as MonoBehaviour)?.Send("OnEnable");
             }
             return component;
         }
