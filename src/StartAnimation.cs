@@ -29,6 +29,10 @@ public class StartAnimation : MonoBehaviour {
             obj.SetActive(false);
         }
 
+        foreach (GameObject obj in init.toEnable) {
+            obj.SetActive(false);
+        }
+
         foreach (GameObject obj in toDisable) {
             obj.SetActive(false);
         }

@@ -51,9 +51,13 @@ public class aufbau : MonoBehaviour {
     }    
 
     public IEnumerator transition() {
+        // A stopped run leaves its current object shown, so a new run hides them all first.
+        foreach (GameObject obj in toEnable) {
+            obj.SetActive(false);
+        }
+
         for (short index = 0; index < toEnable.Count; index++) {
             GameObject obj = toEnable[index];
-            // If this coroutine is stopped during the wait, the object stays active.
             obj.SetActive(true);
 
             yield return new WaitForSeconds(transitionTime);
